@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class CameraFacing : MonoBehaviour
+{
+    public Camera referenceCamera;
+    public bool reverseFace = false; 
+    
+    public enum Axis { up, down, left, right, forward, back };
+    public Axis axis = Axis.up;
+    
+    public Vector3 GetAxis(Axis refAxis)
+    {
+        switch (refAxis)
+        {
+            case Axis.down:
+                return Vector3.down;
+            case Axis.forward:
+                return Vector3.forward;
+            case Axis.back:
+                return Vector3.back;
+            case Axis.left:
+                return Vector3.left;
+            case Axis.right:
+                return Vector3.right;
+        }
+        
+        // Covers Axis.up and any value not listed above.
+        return Vector3.up;
+    }
+    
+    void Awake()
+    {
+        // Camera.main is null unless a camera is tagged MainCamera.
+        if (!referenceCamera)
+        {
+            referenceCamera = Camera.main;
+        }
+    }
+    
+    // Orients the object to face the reference camera each update
+    void Update()
+    {
+        // Aiming along the camera's back vector keeps the object parallel to the view plane, not
+        // pointed at the camera position, so every billboard shares one orientation.
+        Vector3 targetPos = transform.position + referenceCamera.transform.rotation * (reverseFace ? Vector3.forward : Vector3.back);
+        
+        Vector3 targetOrientation = referenceCamera.transform.rotation * GetAxis(axis);
+        
+        transform.LookAt(targetPos, targetOrientation);
+    }
+}

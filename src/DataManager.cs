@@ -1,0 +1,97 @@
+using UnityEngine;
+
+public static class DataManager
+{
+    /// <summary>
+    /// One instance, keyed from ENCRYPTION_ID, serves every key. Changing that constant makes
+    /// earlier saves unreadable.
+    /// </summary>
+    private static DataEncryptor _encryptor = new DataEncryptor (ConstantRes.ENCRYPTION_ID);
+
+    public static void Save (string pKey, int pInt)
+    {
+        string value = pInt.ToString ();
+        string encryptValue = _encryptor.EncryptString (value);
+        PlayerPrefs.SetString (pKey, encryptValue);
+        // Every save is written to disk at once.
+        PlayerPrefs.Save ();
+    }
+
+    public static void Save (string pKey, float pFloat)
+    {
+        // float.ToString and float.Parse both follow the current culture. A value reads back only
+        // under a culture with the same decimal separator.
+        string value = pFloat.ToString ();
+        string encryptValue = _encryptor.EncryptString (value);
+        PlayerPrefs.SetString (pKey, encryptValue);
+        PlayerPrefs.Save ();
+    }
+
+    public static void Save (string pKey, bool pBool)
+    {
+        // Stored as "True" or "False", which bool.Parse accepts.
+        string value = pBool.ToString ();
+        string encryptValue = _encryptor.EncryptString (value);
+        PlayerPrefs.SetString (pKey, encryptValue);
+        PlayerPrefs.Save ();
+    }
+
+    public static void Save (string pKey, string pString)
+    {
+        string value = pString;
+        string encryptValue = _encryptor.EncryptString (value);
+        PlayerPrefs.SetString (pKey, encryptValue);
+        PlayerPrefs.Save ();
+    }
+
+    public static int Load (string pKey, int pDefault)
+    {
+        // Only a missing key returns the default. A stored value that does not parse throws
+        // instead.
+        if (!PlayerPrefs.HasKey(pKey))
+            return pDefault;
+        string getEncryptValue = PlayerPrefs.GetString (pKey);
+        string decryptValue = _encryptor.DecryptString (getEncryptValue);
+        int value = int.Parse (decryptValue);
+        return value;
+    }
+
+    public static float Load (string pKey, float pDefault)
+    {
+        if (!PlayerPrefs.HasKey(pKey))
+            return pDefault;
+        string getEncryptValue = PlayerPrefs.GetString (pKey);
+        string decryptValue = _encryptor.DecryptString (getEncryptValue);
+        float value = float.Parse (decryptValue);
+        return value;
+    }
+
+    public static bool Load (string pKey, bool pDefault)
+    {
+        if (!PlayerPrefs.HasKey(pKey))
+            return pDefault;
+        string getEncryptValue = PlayerPrefs.GetString (pKey);
+        string decryptValue = _encryptor.DecryptString (getEncryptValue);
+        bool value = bool.Parse (decryptValue);
+        return value;
+    }
+
+    public static string Load (string pKey, string pDefault)
+    {
+        if (!PlayerPrefs.HasKey(pKey))
+            return pDefault;
+        string getEncryptValue = PlayerPrefs.GetString (pKey);
+        // Trailing '\0' characters of the saved string are lost on the way back.
+        string decryptValue = _encryptor.DecryptString (getEncryptValue);
+        return decryptValue;
+    }
+
+    public static void DeleteKey(string pKey){
+        PlayerPrefs.DeleteKey (pKey);
+    }
+
+    public static void DeleteAllKey(){
+        // This clears every PlayerPrefs key, including ones not written through this class.
+        PlayerPrefs.DeleteAll ();
+    }
+}
