@@ -258,10 +258,12 @@ public class AdsManager : MonoBehaviour
 
 	public void InitAdLantisInterstitial (string pKey)
 	{
+		AdLantisManager.Instance.CreateInterstitial (pKey);
 	}
 
 	public void ShowAdLantisInterstitial ()
 	{
+		AdLantisManager.Instance.ShowInterstitial ();
 	}
 
 	// -------------

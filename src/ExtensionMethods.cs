@@ -61,4 +61,13 @@ public static class ExtensionMethods
         
         return null;
     }
+    
+    /// <summary>
+    /// True when the renderer's bounds meet the camera's view frustum.
+    /// </summary>
+    public static bool IsVisibleFrom(this Renderer renderer, Camera camera)
+    {
+        Plane[] planes = GeometryUtility.CalculateFrustumPlanes(camera);
+        return GeometryUtility.TestPlanesAABB(planes, renderer.bounds);
+    }
 }

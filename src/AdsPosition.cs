@@ -1,0 +1,5 @@
+public enum AdsPosition
+{
+	TOP,
+	BOTTOM
+}

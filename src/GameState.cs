@@ -1,0 +1,11 @@
+public enum GameState
+{
+	HOME,
+	STAGEMENU,
+	GAMING,
+	PAUSE,
+	RESUME,
+	GAMEOVER,
+	RESULT,
+	DEFAULT
+}

@@ -1,0 +1,5 @@
+public enum StartSide
+{
+	PORT,
+	STARBOARD
+}
