@@ -168,7 +168,12 @@ public static class Pointer
 	public static bool Tap(string name)
 	{
 		GameObject go = Find(name);
-		if (go == null) return false;
+		return go != null && Tap(go);
+	}
+
+	/// <summary>A tap on that object, for a name several objects share (the stage buttons).</summary>
+	public static bool Tap(GameObject go)
+	{
 		Vector2 centre = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
 		Input.mousePosition = centre;
 		Input.mouseDown = true;

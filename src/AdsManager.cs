@@ -440,6 +440,7 @@ public class AdsManager : MonoBehaviour
 		
 		if (CanShowIconAds ()) {
 			myShowIconAds = true;
+			myChangeIconAd = true;
 		}
 		
 		// CanShowDialogAds stamps and persists the show time when it returns true, so calling it

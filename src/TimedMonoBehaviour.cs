@@ -11,6 +11,22 @@ public class TimedMonoBehaviour : MonoBehaviour
 
 	private void Update()
 	{
+		if (!CheckPause())
+			TimedUpdate();
+	}
+
+	private void FixedUpdate()
+	{
+		if (!CheckPause())
+			TimedFixedUpdate();
+	}
+
+	/// <summary>
+	/// Sends TimedPause or TimedResume once when the pause changes, from whichever of FixedUpdate
+	/// and Update runs first, so no physics step runs between leaving PAUSE and TimedResume.
+	/// </summary>
+	private bool CheckPause()
+	{
 		bool pause = Core.Instance.TimePause();
 		if (pause != _paused)
 		{
@@ -20,15 +36,7 @@ public class TimedMonoBehaviour : MonoBehaviour
 			else
 				TimedResume();
 		}
-
-		if (!pause)
-			TimedUpdate();
-	}
-
-	private void FixedUpdate()
-	{
-		if (!Core.Instance.TimePause())
-			TimedFixedUpdate();
+		return pause;
 	}
 
 	protected virtual void TimedUpdate()

@@ -179,6 +179,7 @@ public class TutorialUI : BaseUI
       _hintLabel.SetFontSize(24);
       _hintLabel.SetTextColor(Color.white);
       _gameLayer.addChild(hintBtn);
+      _rootUI.addChild(_gameLayer);
     }
 
     {

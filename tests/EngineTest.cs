@@ -15,7 +15,13 @@ public abstract class EngineTest : IDisposable
 	protected EngineTest()
 	{
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
+		// The ad server's login goes to a closed port on this machine unless a test answers it.
+		Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", "ads.example=http://127.0.0.1:9");
 		Console.SetOut(_log);
+		UnityEngine.Advertisements.Advertisement.StandInReset();
+		AdColony.StandInReset();
+		Social.StandInReset();
+		AndroidJavaObject.StandInAnswer = null;
 		Scenes.Register();
 	}
 
@@ -30,6 +36,23 @@ public abstract class EngineTest : IDisposable
 	}
 
 	protected static void Frames(float seconds) { EngineLoop.RunSeconds(seconds); }
+
+	/// <summary>Opens a scene straight away, as a scene load at the end of a frame does.</summary>
+	protected static void Open(string scene)
+	{
+		Application.LoadLevel(scene);
+		EngineLoop.RunFrame();
+		EngineLoop.RunFrame();
+	}
+
+	/// <summary>A level as Core opens it (0-based level), past its first frames.</summary>
+	protected static void OpenLevel(int level)
+	{
+		Core.Instance.SetGameLevel(level);
+		Open("Game_" + (level + 1));
+	}
+
+	protected static void Tap(string name) { Assert.True(Pointer.Tap(name), "no active " + name); }
 
 	protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 

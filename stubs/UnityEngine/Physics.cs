@@ -53,15 +53,15 @@ namespace UnityEngine
 			velocity = _velocity + force;
 		}
 
-		/// <summary>Falls off linearly to nothing at the radius; the upwards modifier lowers the centre.</summary>
+		/// <summary>Falls off linearly to nothing at the radius; the upwards modifier lowers the centre
+		/// for the direction only (the centre and radius of effect stay).</summary>
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
 		{
-			Vector3 centre = explosionPosition - Vector3.up * upwardsModifier;
-			Vector3 away = position - centre;
-			float distance = away.magnitude;
+			float distance = Vector3.Distance(position, explosionPosition);
 			if (explosionRadius > 0 && distance > explosionRadius) return;
 			float share = explosionRadius > 0 ? 1 - distance / explosionRadius : 1;
-			AddForce((distance > 0 ? away / distance : Vector3.up) * explosionForce * share, mode);
+			Vector3 away = position - (explosionPosition - Vector3.up * upwardsModifier);
+			AddForce((away != Vector3.zero ? away.normalized : Vector3.up) * explosionForce * share, mode);
 		}
 
 		public void MovePosition(Vector3 p) { position = p; }
@@ -184,7 +184,7 @@ namespace UnityEngine
 			float miss = toCentre.sqrMagnitude - along * along;
 			distance = along - Mathf.Sqrt(Mathf.Max(0, r * r - miss));
 			if (distance < 0) distance = 0;
-			return miss <= r * r && along + r >= 0;
+			return miss <= r * r && along + Mathf.Sqrt(Mathf.Max(0, r * r - miss)) >= 0;
 		}
 
 		/// <summary>Every enabled collider whose bounds meet the sphere.</summary>

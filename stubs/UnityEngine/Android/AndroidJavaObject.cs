@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AndroidJavaObject / AndroidJavaClass (Unity engine, the Java bridge): no phone here, so each call is logged with its full arguments and answers default(T).
+// Stand-in for UnityEngine.AndroidJavaObject / AndroidJavaClass (Unity engine, the Java bridge): no phone here, so each call is logged with its full arguments and answers default(T) (or what a test sets in StandInAnswer).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -8,6 +8,11 @@ namespace UnityEngine
 	public class AndroidJavaObject : IDisposable
 	{
 		private readonly string _className;
+
+		// Stand-in only (not Unity API): a test's answer for a static call (method, arguments), where
+		// it needs the phone to say something other than the default, e.g. an app installed; null
+		// (or an answer of another type) gives default(T).
+		public static Func<string, object[], object> StandInAnswer;
 
 		public AndroidJavaObject (string pClassName, params object[] pArgs)
 		{
@@ -29,7 +34,8 @@ namespace UnityEngine
 		public T CallStatic<T> (string pMethod, params object[] pArgs)
 		{
 			Log ("CallStatic<" + typeof (T).Name + ">", new object[] { pMethod }.Concat (pArgs ?? new object[] { null }).ToArray ());
-			return default (T);
+			object lAnswer = StandInAnswer != null ? StandInAnswer (pMethod, pArgs) : null;
+			return lAnswer is T ? (T)lAnswer : default (T);
 		}
 
 		public T GetStatic<T> (string pField)
