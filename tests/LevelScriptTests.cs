@@ -92,8 +92,8 @@ public class LevelScriptTests : EngineTest
 		Transform face = Add<CameraFacing>("Face").transform;
 		Transform reverse = Add<CameraFacing>("Reverse", c => { c.reverseFace = true; c.axis = CameraFacing.Axis.down; }).transform;
 		Frames(0.1f);
-		Assert.True(face.forward == Vector3.left && face.up == Vector3.up);
-		Assert.True(reverse.forward == Vector3.right && reverse.up == Vector3.down);
+		Assert.True(face.rotation * Vector3.forward == Vector3.left && face.rotation * Vector3.up == Vector3.up);
+		Assert.True(reverse.rotation * Vector3.forward == Vector3.right && reverse.rotation * Vector3.up == Vector3.down);
 	}
 
 	[Fact]

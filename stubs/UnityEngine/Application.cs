@@ -17,7 +17,6 @@ namespace UnityEngine
 	{
 		public static bool runInBackground;
 		public static int targetFrameRate;
-		public static string loadedLevelName { get; internal set; }
 
 		public static string persistentDataPath
 		{
@@ -75,10 +74,10 @@ namespace UnityEngine
 	{
 		public static Vector3 mousePosition;
 		public static bool mouseDown;
-		public static KeyCode keyDown;
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
-		public static bool GetKeyDown(KeyCode key) { return key == keyDown; }
+		/// <summary>The phone's back key is never pressed here.</summary>
+		public static bool GetKeyDown(KeyCode key) { return false; }
 	}
 
 	public static class Debug

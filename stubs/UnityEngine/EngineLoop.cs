@@ -104,7 +104,6 @@ namespace UnityEngine
 				op.isDone = true;
 			}
 			Input.mouseDown = false;
-			Input.keyDown = KeyCode.None;
 		}
 
 		internal static void Register(GameObject go) { _objects.Add(go); }
@@ -187,7 +186,6 @@ namespace UnityEngine
 			{
 				if (go.transform.parent == null && !go._keepOnLoad) DestroyNow(go);
 			}
-			Application.loadedLevelName = name;
 			Debug.Log("Scene loaded: " + name);
 			if (_scenes.TryGetValue(name, out Action builder)) builder();
 			else Debug.LogError("Scene '" + name + "' couldn't be loaded: no builder registered.");

@@ -72,8 +72,6 @@ namespace UnityEngine
 			return copy;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-
 		public static Object FindObjectOfType(Type type)
 		{
 			foreach (GameObject go in EngineLoop.SceneObjects())
@@ -101,10 +99,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 
 		internal GameObject(string name, bool template)
 		{
@@ -124,8 +118,6 @@ namespace UnityEngine
 			get { return _active && !_destroyed && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
 		}
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -174,11 +166,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-
-		public Component GetComponent(string type)
-		{
-			return _components.FirstOrDefault(c => !c._destroyed && c.GetType().Name == type);
-		}
 
 		public T[] GetComponents<T>() { return _components.Where(c => !c._destroyed).OfType<T>().ToArray(); }
 
@@ -285,7 +272,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
-		public bool CompareTag(string t) { return _gameObject.tag == t; }
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
@@ -382,9 +368,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.MethodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.Routine == routine); }
-		public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
-		public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
 
 	}
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
 
 		public float mass = 1;
 		public bool isKinematic;
-		public bool useGravity = true;
 		public RigidbodyConstraints constraints;
 
 		public Vector3 velocity { get { return _velocity; } set { _velocity = value; _sleeping = false; } }
@@ -72,8 +71,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 
-		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
-
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
@@ -120,19 +117,12 @@ namespace UnityEngine
 
 		public GameObject gameObject { get; private set; }
 		public Vector3 relativeVelocity { get; private set; }
-		public Collider collider { get { return gameObject.GetComponent<Collider>(); } }
-		public Rigidbody rigidbody { get { return gameObject.GetComponent<Rigidbody>(); } }
-		public Transform transform { get { return gameObject.transform; } }
 	}
 
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public float distance;
 		public Collider collider;
-
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	[RequireComponent(typeof(Rigidbody))]
@@ -169,7 +159,7 @@ namespace UnityEngine
 				float d;
 				if (!Hit(c, ray, out d) || d > best) continue;
 				best = d;
-				hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c };
+				hitInfo = new RaycastHit { point = ray.GetPoint(d), collider = c };
 			}
 			return hitInfo.collider != null;
 		}
