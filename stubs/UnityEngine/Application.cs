@@ -41,9 +41,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static void LoadLevel(string name) { EngineLoop.QueueLoad(name, false); }
+		public static void LoadLevel(string name) { EngineLoop.QueueLoad(name); }
 
-		public static AsyncOperation LoadLevelAsync(string name) { return EngineLoop.QueueLoad(name, true); }
+		public static AsyncOperation LoadLevelAsync(string name) { return EngineLoop.QueueLoad(name); }
 
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL(" + url + ")"); }
 

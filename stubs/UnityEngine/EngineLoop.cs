@@ -21,7 +21,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour Owner;
-		internal IEnumerator Routine;
 		internal string MethodName;
 		internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
 		internal object Waiting;
@@ -173,7 +172,7 @@ namespace UnityEngine
 			_objects.Remove(go);
 		}
 
-		internal static AsyncOperation QueueLoad(string scene, bool async)
+		internal static AsyncOperation QueueLoad(string scene)
 		{
 			AsyncOperation op = new AsyncOperation { Scene = scene, allowSceneActivation = true };
 			_loads.Add(op);
@@ -193,7 +192,7 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
-			Coroutine c = new Coroutine { Owner = owner, Routine = routine, MethodName = methodName };
+			Coroutine c = new Coroutine { Owner = owner, MethodName = methodName };
 			c.Stack.Push(routine);
 			if (!owner.gameObject.activeInHierarchy) return c;
 			_coroutines.Add(c);

@@ -339,8 +339,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal bool HasMethod(string name) { return FindMethod(GetType(), name) != null; }
-
 		/// <summary>Calls a message by name whatever its access; false when this class has no such method.</summary>
 		internal bool Call(string name, object arg)
 		{
