@@ -52,21 +52,23 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject._keepOnLoad = true;
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
-			GameObject copy = source.CloneTree(null);
-			copy.Wake();
-			if (original is Component) return copy.GetComponent(original.GetType());
-			return copy;
-		}
+		public static Object Instantiate(Object original) { return Instantiate(original, null); }
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
+			return Instantiate(original, copy =>
+			{
+				copy.transform.localPosition = position;
+				copy.transform.localRotation = rotation;
+			});
+		}
+
+		/// <summary>Copies the object's GameObject, places the copy, then wakes it.</summary>
+		private static Object Instantiate(Object original, Action<GameObject> place)
+		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			GameObject copy = source.CloneTree(null);
-			copy.transform.localPosition = position;
-			copy.transform.localRotation = rotation;
+			if (place != null) place(copy);
 			copy.Wake();
 			if (original is Component) return copy.GetComponent(original.GetType());
 			return copy;
