@@ -56,7 +56,7 @@ public class AdMobManager
 		
 		myAdMobID = id;
 
-		myCurrentGravity = AdPosition.Bottom;
+		myCurrentGravity = pos;
 		myAdMobView = new BannerView (myAdMobID, AdSize.SmartBanner, pos);
 
 		// Register for ad events.
@@ -70,6 +70,7 @@ public class AdMobManager
 		// request a generic ad for the banner.
 		myAdMobView.LoadAd (myAdRequest);
 
+		myInitFlag = true;
 		Debug.Log ("AdMobManager Inited!!");
 
 		// The banner is loaded but starts hidden. ShowBanner reveals it and keeps myIsShowBanner
@@ -161,6 +162,9 @@ public class AdMobManager
 	{
 		myAdMobIntID = id;
 
+		if (myAdInterstitial != null) {
+			myAdInterstitial.Destroy ();
+		}
 		myAdInterstitial = new InterstitialAd(myAdMobIntID);
 		myAdInterstitial.AdLoaded += HandleInterstitialLoaded;
 		myAdInterstitial.AdFailedToLoad += HandleInterstitialFailedToLoad;
@@ -202,6 +206,7 @@ public class AdMobManager
 		// Destroys rather than hides, so showing another interstitial needs InitInterstitialWithID
 		// to build a new one.
 		myAdInterstitial.Destroy();
+		myAdInterstitial = null;
 	}
 	
 	/*** for Interstitial ***/

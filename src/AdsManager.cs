@@ -63,10 +63,10 @@ public class AdsManager : MonoBehaviour
 	private int myTotalIcon = 0;
 	/// <summary>
 	/// Defaults are 10,10 in the 320x480 reference space used by SetIconAdsPosition: 10/320 =
-	/// 0.03125 and 10/480 = 0.0208333. They are read from Screen at class load.
+	/// 0.03125 and 10/480 = 0.0208333. They are read from Screen in Awake.
 	/// </summary>
-	private static int myIconPosX = (int)(Screen.width * 0.03125f);
-	private static int myIconPosY = (int)(Screen.height * 0.020833334f);
+	private static int myIconPosX;
+	private static int myIconPosY;
 	private int myIconAdNo = 0;
 	private bool myChangeIconAd = false;
 	private bool myShowIconAds = false;
@@ -138,6 +138,8 @@ public class AdsManager : MonoBehaviour
 		imgBG = Resources.Load<Texture> ("Ads/house_ads_bg");
 		
 		myIsEnableIcon = false;
+		myIconPosX = (int)(Screen.width * 0.03125f);
+		myIconPosY = (int)(Screen.height * 0.020833334f);
 		
 		// Init Icon Ads
 		myIconImage = new Texture2D [MAXLINKS];
@@ -492,10 +494,10 @@ public class AdsManager : MonoBehaviour
 		}
 		
 		if (myShowHouseAds) {
-			float houseRatio = 1.0f;
+			float houseRatio = Mathf.Min ((Screen.width * 0.8f) / myHouseImage.width, (Screen.height * 0.8f) / myHouseImage.height);
 			// Scales against 80% of the screen height. For example, screen height 1000 and image
 			// height 400 give 800/400 = 2, so the close button is 100x100. The button is centred
-			// on the top-right corner of the image at its native size.
+			// on the top-right corner of the image as drawn, fitted into 80% of the screen.
 			float scale = ((Screen.height * 0.8f) / myHouseImage.height);
 		
 			GUI.DrawTexture (new Rect (0, 0, Screen.width, Screen.height), imgBG);
@@ -658,7 +660,8 @@ public class AdsManager : MonoBehaviour
 			return false;
 		}
 
-		if (Input.GetMouseButtonDown (0)) {
+		// OnGUI runs for several events a frame; the delay set by the first tap keeps to one link.
+		if (Input.GetMouseButtonDown (0) && myAdsDelay == 0) {
 			// Opens the link for the icon currently drawn.
 			Application.OpenURL ("http://" + myIconLink [myIconAdNo]);
 			return true;

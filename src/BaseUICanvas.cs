@@ -72,8 +72,9 @@ public class BaseUICanvas : BaseUIElement
 		}
 		foreach (var element in buiElementList)
 		{
-			// Returns the first direct child with the tag, or null if none.
-			if (string.Equals(element.GetTag(), pTag)) return element;
+			// Returns the first direct child with the tag, or null if none; children without a
+			// BaseUIElement are skipped.
+			if (element != null && string.Equals(element.GetTag(), pTag)) return element;
 		}
 		return null;
 	}

@@ -67,7 +67,9 @@ public class BaseUITexture : BaseUIElement
         _animationCurrentFrame = 0;
         _animationRepeatCount = pRepeat;
         _animationStartDelay = pDelay;
-        // Started by name so that StopAnimation can stop it by the same name.
+        // Started by name so that StopAnimation can stop it by the same name; a running one is
+        // stopped first, so only one advances the frames.
+        StopCoroutine("Animate");
         StartCoroutine("Animate");
     }
 

@@ -128,7 +128,7 @@ public static class ConstantRes
     public const int    BULLET_SHOTGUN      = 3;
     public const int    BULLET_BLISTER      = 4;
 
-    public const int    TARGET_TOTAL        = 5;
+    public const int    TARGET_TOTAL        = 6;
     public const int    TARGET_NORMAL       = 0;
     public const int    TARGET_EXPLOSIVE    = 1;
     public const int    TARGET_BULLET       = 2;

@@ -79,9 +79,10 @@ public class DataEncryptor
     private static readonly int IVLength = 8;
     private byte[] MakeKey(string input)
     {
-        // Uses the first 24 characters, padded with '0'. "abc" becomes "abc" followed by 21 zeros.
-        // The characters must be single-byte in UTF-8, or the key exceeds 24 bytes.
-        string key = input.PadRight(KeyLength, '0').Substring(0, KeyLength);
+        // Uses the first 24 characters, padded with '0'. The characters must be single-byte in
+        // UTF-8, or the key exceeds 24 bytes. Eight characters or fewer would leave the last two
+        // 8-byte parts equal, a weak key, so they give a 16-byte key: "abc" and 13 zeros.
+        string key = input.PadRight(KeyLength, '0').Substring(0, input.Length > IVLength ? KeyLength : 2 * IVLength);
         return Encoding.UTF8.GetBytes(key);
     }
 
@@ -246,6 +247,10 @@ public class DataEncryptor
             // Read the decrypted data out of the crypto stream
             // and place it into the temporary buffer.
             encStream.Read(result, 0, result.Length);
+
+            // Release all resources.
+            encStream.Close();
+            ms.Close();
 
             return result;
         } catch (CryptographicException e) {

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public static class DataManager
@@ -19,9 +20,9 @@ public static class DataManager
 
     public static void Save (string pKey, float pFloat)
     {
-        // float.ToString and float.Parse both follow the current culture. A value reads back only
-        // under a culture with the same decimal separator.
-        string value = pFloat.ToString ();
+        // Written and read in the invariant culture, so a value reads back whatever the player's
+        // culture is.
+        string value = pFloat.ToString (CultureInfo.InvariantCulture);
         string encryptValue = _encryptor.EncryptString (value);
         PlayerPrefs.SetString (pKey, encryptValue);
         PlayerPrefs.Save ();
@@ -62,7 +63,7 @@ public static class DataManager
             return pDefault;
         string getEncryptValue = PlayerPrefs.GetString (pKey);
         string decryptValue = _encryptor.DecryptString (getEncryptValue);
-        float value = float.Parse (decryptValue);
+        float value = float.Parse (decryptValue, CultureInfo.InvariantCulture);
         return value;
     }
 

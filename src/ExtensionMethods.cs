@@ -5,9 +5,7 @@ public static class ExtensionMethods
 {
     public static void ResetTransformation(this Transform trans)
     {
-        // Position is set in world space while rotation and scale are local, so a parented child
-        // lands at the world origin.
-        trans.position = Vector3.zero;
+        trans.localPosition = Vector3.zero;
         trans.localRotation = Quaternion.identity;
         trans.localScale = new Vector3(1, 1, 1);
     }

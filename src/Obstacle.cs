@@ -94,8 +94,8 @@ public class Obstacle : TimedMonoBehaviour {
 		base.TimedPause ();
 		
 		
-		// The velocities are saved only when the obstacle is awake, so one that is already asleep
-		// resumes with the values from its last pause.
+		// The velocities are saved only when the obstacle is awake; one that is already asleep
+		// resumes with none, since TimedResume clears them once restored.
 		if (GetComponent<Rigidbody>() && !GetComponent<Rigidbody>().IsSleeping()) {
 			_remainingVelocity = GetComponent<Rigidbody> ().velocity;
 			_remainingAngularVelocity = GetComponent<Rigidbody> ().angularVelocity;
@@ -110,6 +110,8 @@ public class Obstacle : TimedMonoBehaviour {
 			GetComponent<Rigidbody>().WakeUp(); // 리지드바디 다시살리기
 			GetComponent<Rigidbody>().velocity = _remainingVelocity;             // 멈췄을때의 속도로 되살림
 			GetComponent<Rigidbody>().angularVelocity = _remainingAngularVelocity;      // 멈췄을때의 회전속도로 되살림
+			_remainingVelocity = Vector3.zero;
+			_remainingAngularVelocity = Vector3.zero;
 		}	
 	}
 }

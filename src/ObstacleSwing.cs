@@ -64,7 +64,7 @@ public class ObstacleSwing : Obstacle
             }
         }
 
-        if (tag.Equals(ConstantRes.TAG_OBSTACLE_NORMAL))
+        if (tag.Equals(ConstantRes.TAG_BULLET))
         {
 
             if (collision.relativeVelocity.magnitude > 1.0f)

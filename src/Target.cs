@@ -113,11 +113,14 @@ public class Target : TimedMonoBehaviour {
 	{
 		base.TimedResume ();
 
-		// The restored values come from the last pause that found the body awake.
+		// The restored values come from this pause, and are cleared so that a body already asleep at
+		// the next pause resumes with none.
 		if (rigidbody && rigidbody.IsSleeping()){
 			rigidbody.WakeUp();
 			rigidbody.velocity = _remainingVelocity;
 			rigidbody.angularVelocity = _remainingAngularVelocity;
+			_remainingVelocity = Vector3.zero;
+			_remainingAngularVelocity = Vector3.zero;
 		}
 	}
 }

@@ -717,6 +717,7 @@ public class TutorialUI : BaseUI
     // because an empty folder leaves no page for HintCallback to show.
     _hintTextures = Resources.LoadAll<Sprite>("GUI/Sprites/Hint/" + (Core.Instance.GetGameLevel() + 1));
     Debug.Log("_hintTextures size " + _hintTextures.Length);
+    _hintTotalStep = _hintTextures.Length;
 
     _hintLayer = BaseUIFactory.AddNode(50);
     _hintLayer.SetAlignPoint(0.5f, 0);

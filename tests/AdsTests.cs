@@ -36,6 +36,9 @@ public class AdsTests : EngineTest
 		Assert.EndsWith("(YOUR_ADMOB_BANNER_KEY, SmartBanner, Bottom).Show", Last("[AdMob] BannerView"));
 		Ads.HideBanner();
 		Assert.EndsWith("(YOUR_ADMOB_BANNER_KEY, SmartBanner, Bottom).Hide", Last("[AdMob] BannerView"));
+		AdMobManager.Instance.InitBannerWithID("top", GoogleMobileAds.Api.AdPosition.Top);
+		AdMobManager.Instance.setBannerWithGravity(GoogleMobileAds.Api.AdPosition.Bottom);
+		Assert.Contains("BannerView(top, Banner, Bottom).Hide", Last("[AdMob] BannerView"));
 		EngineLoop.Quit();
 
 		CultureInfo culture = CultureInfo.CurrentCulture;
@@ -111,6 +114,11 @@ public class AdsTests : EngineTest
 		Assert.True(Ads.IsShowingHouseAds());  // the tap is absorbed until the next frame
 		Frames(1 / 60f);
 		Assert.False(Ads.IsShowingHouseAds());
+		// OnGUI runs for several events in the frame of a tap: the link opens once.
+		Input.mouseDown = true;
+		Ads.SendMessage("OnGUI");
+		Ads.SendMessage("OnGUI");
+		Assert.Equal(2, Count(Log, "OpenURL"));
 	}
 
 	[Fact]

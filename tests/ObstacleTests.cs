@@ -144,6 +144,25 @@ public class ObstacleTests : EngineTest
 	}
 
 	[Fact]
+	public void PauseKeepsTheMotionOfBlocksAndObstaclesAndOnesAtRestResumeStill()
+	{
+		Level();
+		Rigidbody[] bodies = { Find<TargetNormal>().GetComponent<Rigidbody>(), Add<ObstacleNormal>("Wall", At, Normal).GetComponent<Rigidbody>() };
+		Vector3 motion = new Vector3(0, 0, 2);
+		foreach (Rigidbody body in bodies) body.velocity = motion;
+		Tap("Game/btn_pause_off");
+		Assert.All(bodies, body => Assert.True(body.IsSleeping()));
+		Tap("Game/btn_close_off");
+		Assert.All(bodies, body => Assert.Equal(motion, body.velocity));
+
+		// At rest by the next pause: nothing of the last one comes back.
+		foreach (Rigidbody body in bodies) body.Sleep();
+		Tap("Game/btn_pause_off");
+		Tap("Game/btn_close_off");
+		Assert.All(bodies, body => Assert.Equal(Vector3.zero, body.velocity));
+	}
+
+	[Fact]
 	public void ImpactsAboveSpeedOnePlayTheirSounds()
 	{
 		Level();

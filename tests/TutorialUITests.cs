@@ -74,6 +74,10 @@ public class TutorialUITests : EngineTest
 		foreach (Transform t in Pointer.Find("Game/obj_game_header_hint").transform.parent)
 			if (page == null && t.GetComponent<BaseUIButton>() != null) page = t.GetComponent<Image>();
 		Assert.Equal("h1", page.sprite.name);
+		Pointer.Tap(page.gameObject);
+		Assert.Equal("h2", page.sprite.name);
+		Pointer.Tap(page.gameObject);
+		Assert.Equal("h1", page.sprite.name);
 		Tap("Game/btn_close_off");
 		Assert.Equal(GameState.GAMING, State);
 		Assert.False(Shown("Game/obj_game_header_hint"));

@@ -113,6 +113,9 @@ public class UITests : EngineTest
 		Assert.Equal(2, layers[0].parent.childCount);
 		EngineLoop.RunFrame();
 		Assert.True(_view == null);
+		Transform canvas = layers[0].parent;
+		new GameObject("Plain").transform.SetParent(canvas);  // a child with no BaseUIElement
+		Assert.Null(canvas.GetComponent<BaseUICanvas>().getChild("Player"));
 	}
 
 	[Fact]
@@ -168,6 +171,7 @@ public class UITests : EngineTest
 		Tap("Home/btn_play_off");
 		Frames(0.1f);
 		BaseUITexture loading = GameObject.Find("Home/loading_01").GetComponent<BaseUITexture>();
+		loading.PlayAnimation(-1);  // played again while it runs: one animation still
 		shown = Shown(loading, 1.5f);
 		// 0.1 s a frame over 1.5 s: three rounds and more, each frame after the one before.
 		Assert.True(shown.Count >= 12, string.Join(",", shown));
