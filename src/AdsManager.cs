@@ -494,11 +494,11 @@ public class AdsManager : MonoBehaviour
 		}
 		
 		if (myShowHouseAds) {
-			float houseRatio = Mathf.Min ((Screen.width * 0.8f) / myHouseImage.width, (Screen.height * 0.8f) / myHouseImage.height);
 			// Scales against 80% of the screen height. For example, screen height 1000 and image
 			// height 400 give 800/400 = 2, so the close button is 100x100. The button is centred
 			// on the top-right corner of the image as drawn, fitted into 80% of the screen.
 			float scale = ((Screen.height * 0.8f) / myHouseImage.height);
+			float houseRatio = Mathf.Min ((Screen.width * 0.8f) / myHouseImage.width, scale);
 		
 			GUI.DrawTexture (new Rect (0, 0, Screen.width, Screen.height), imgBG);
 
