@@ -52,11 +52,11 @@ public class Bullet : TimedMonoBehaviour, IPointerDownHandler, IPointerUpHandler
 		_alive = true;
 		_shooting = false;
 		_canAlterShoot = true;
-		_type = 0;
+		_type = ConstantRes.BULLET_NORMAL;
 
-		GameObject obj = Resources.Load ("Prefabs/Bullet/GhostBullet") as GameObject;
-		if(obj != null) {
-			_ghostBullet = Instantiate(obj) as GameObject;
+		GameObject ghostPrefab = Resources.Load ("Prefabs/Bullet/GhostBullet") as GameObject;
+		if(ghostPrefab != null) {
+			_ghostBullet = Instantiate(ghostPrefab) as GameObject;
 		}
 	}
 
@@ -136,7 +136,7 @@ public class Bullet : TimedMonoBehaviour, IPointerDownHandler, IPointerUpHandler
 			Vector3 targetDisp = _targetPos - transform.position;
 			float targetDistance = targetDisp.magnitude;
 
-			Vector3 groundVelocity = targetDisp.normalized * _speed / 1f;
+			Vector3 groundVelocity = targetDisp.normalized * _speed;
 			float flightTime = targetDistance / _speed;
 			float timeToMaxHeight = flightTime / 2;
 			Vector3 upwardVelocity = -Physics.gravity * timeToMaxHeight * (_speed / 10f);
@@ -210,7 +210,7 @@ public class Bullet : TimedMonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
 	// 폭파 버블...
 	private void Blister() {
-		if (_type != 4) return;
+		if (_type != ConstantRes.BULLET_BLISTER) return;
 		if (!_shooting) return;
 	}
 
@@ -251,7 +251,7 @@ public class Bullet : TimedMonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
 		if (!_shooting) {
 			// 발사 측정
-			if(eventData.position.y / Screen.height * 1136f > 350) {
+			if(eventData.position.y / Screen.height * BaseUIFactory.REF_HEIGHT > 350) {
 				RaycastHit hit;
 				// The shoot layer is hit at the point the ball will be fired toward; the joint is
 				// removed first so the spring does not pull against the launch.
@@ -263,14 +263,14 @@ public class Bullet : TimedMonoBehaviour, IPointerDownHandler, IPointerUpHandler
 					float gestureMag = Mathf.Sqrt (Mathf.Pow (deltaGestureX, 2) + Mathf.Pow (deltaGestureY, 2));
 					
 					// 좀 약하게 속도조절....
-					float _velocity = 1;
+					float gestureBoost = 1;
 					if (gestureMag > MAX_SPEED)
-						_velocity = 1.5f;
+						gestureBoost = 1.5f;
 					
 					// A gesture of 40 pixels per frame is above 30, so it is boosted by 1.5 and
 					// gives 40 * 1.5 / 5 = 12 added speed.
-					float _launchSpeed = gestureMag * _velocity / 5;
-					Fire (hit.point, _launchSpeed);
+					float launchSpeed = gestureMag * gestureBoost / 5;
+					Fire (hit.point, launchSpeed);
 					AudioManager.Instance.PlaySfx (ConstantRes.SOUND_SFX_BALL_LAUNCH, 0);
 				}
 			} else {
@@ -298,14 +298,14 @@ public class Bullet : TimedMonoBehaviour, IPointerDownHandler, IPointerUpHandler
 				float gestureMag = Mathf.Sqrt (Mathf.Pow (deltaGestureX, 2) + Mathf.Pow (deltaGestureY, 2));
 
 				// 좀 약하게 속도조절....
-				float _velocity = 1;
+				float gestureBoost = 1;
 				if (gestureMag > MAX_SPEED)
-					_velocity = 1.5f;
+					gestureBoost = 1.5f;
 
 				// In-flight steering adds half the speed of a launch flick of the same size.
-				float _launchSpeed = gestureMag * _velocity / 5 / 2;
+				float steerSpeed = gestureMag * gestureBoost / 5 / 2;
 
-				Fire (hit.point, _launchSpeed);
+				Fire (hit.point, steerSpeed);
 			}
 		}
 	}
@@ -317,7 +317,7 @@ public class Bullet : TimedMonoBehaviour, IPointerDownHandler, IPointerUpHandler
 	/// </summary>
 	protected virtual void CheckAlive() {
 		if(!IsAlive()) return;
-		if (_type == 3) return;
+		if (_type == ConstantRes.BULLET_SHOTGUN) return;
 		if(_alive) {
 			if(transform.position.z > MAX_ANGLE) {
 				Dead(false);

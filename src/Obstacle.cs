@@ -74,7 +74,7 @@ public class Obstacle : TimedMonoBehaviour {
 
 		// An obstacle that drops below y = 1 counts as knocked down; this check happens only once,
 		// because dead obstacles return early.
-		if (transform.position.y < 1) {
+		if (transform.position.y < ConstantRes.GAME_DEAD_Y) {
 			SetAlive (false, false);
 		}
 		

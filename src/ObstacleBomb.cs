@@ -33,24 +33,24 @@ public class ObstacleBomb : Obstacle
 
         AudioManager.Instance.PlaySfx (ConstantRes.SOUND_SFX_EXPLODE);
 
-        GameObject _explostionParticlePrefab = Resources.Load("Prefabs/ParticleEffect/Explosion") as GameObject;
-        GameObject explostionParticle =  Instantiate (_explostionParticlePrefab,
+        GameObject explosionParticlePrefab = Resources.Load("Prefabs/ParticleEffect/Explosion") as GameObject;
+        GameObject explosionParticle =  Instantiate (explosionParticlePrefab,
                                                            transform.position,
                                                            Quaternion.identity) as GameObject;
-        Destroy (explostionParticle, 5.0f);
+        Destroy (explosionParticle, 5.0f);
 
         // The sphere also returns this bomb's own collider and colliders without a rigidbody; both
         // are skipped.
-        Collider[] influenceObj = Physics.OverlapSphere(transform.position, _explodeRadius);
-        foreach (Collider o in influenceObj) 
+        Collider[] hitColliders = Physics.OverlapSphere(transform.position, _explodeRadius);
+        foreach (Collider hitCollider in hitColliders) 
         {
-            if(o.rigidbody == null || o == collider)
+            if(hitCollider.rigidbody == null || hitCollider == collider)
             {
                 continue;
             }
 
             // An upwards modifier of 1 lifts bodies as well as pushing them.
-            o.rigidbody.AddExplosionForce(_explodeForce, transform.position, _explodeRadius,
+            hitCollider.rigidbody.AddExplosionForce(_explodeForce, transform.position, _explodeRadius,
                                        1.0f, ForceMode.Impulse);
         }
 

@@ -49,7 +49,7 @@ public class ObstacleBullet : Obstacle
 
         SetAlive (false, false);
 
-        StageManager.Instance.AddBullet (0);
+        StageManager.Instance.AddBullet (ConstantRes.BULLET_NORMAL);
     }
     #endregion
 }

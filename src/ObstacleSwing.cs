@@ -8,7 +8,7 @@ public class ObstacleSwing : Obstacle
     public StartSide _startSide;
 
     private bool _swing;
-    private float _startTime;
+    private float _elapsedTime;
 
     Quaternion _qPort;
     Quaternion _qStarboard;
@@ -22,7 +22,7 @@ public class ObstacleSwing : Obstacle
         base.Start();
 
         _swing = true;
-        _startTime = 0f;
+        _elapsedTime = 0f;
 
         _qPort = Quaternion.AngleAxis(-_swingAngle, Vector3.forward);
         _qStarboard = Quaternion.AngleAxis(_swingAngle, Vector3.forward);
@@ -80,11 +80,11 @@ public class ObstacleSwing : Obstacle
         if (Core.Instance.GetState() == GameState.PAUSE || !_swing)
             return;
 
-        _startTime += Time.deltaTime; // increment
+        _elapsedTime += Time.deltaTime; // increment
         // Phase (sin(t·speed − π/2) + 1) / 2 is 0 at t = 0, so the swing starts at _start with no
         // jump, reaches _end and comes back. One full cycle takes 2π/_swingSpeed seconds; speed π
         // gives 2 s.
-        transform.rotation = Quaternion.Euler(AngleLerp(_start, _end, (Mathf.Sin(_startTime * _swingSpeed - (Mathf.PI / 2f)) + 1) / 2f));
+        transform.rotation = Quaternion.Euler(AngleLerp(_start, _end, (Mathf.Sin(_elapsedTime * _swingSpeed - (Mathf.PI / 2f)) + 1) / 2f));
     }
 
     private Vector3 AngleLerp(Vector3 StartAngle, Vector3 FinishAngle, float t)
@@ -94,7 +94,6 @@ public class ObstacleSwing : Obstacle
         float xLerp = Mathf.LerpAngle(StartAngle.x, FinishAngle.x, t);
         float yLerp = Mathf.LerpAngle(StartAngle.y, FinishAngle.y, t);
         float zLerp = Mathf.LerpAngle(StartAngle.z, FinishAngle.z, t);
-        Vector3 Lerped = new Vector3(xLerp, yLerp, zLerp);
-        return Lerped;
+        return new Vector3(xLerp, yLerp, zLerp);
     }
 }

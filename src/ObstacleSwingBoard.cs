@@ -6,7 +6,6 @@ public class ObstacleSwingBoard : Obstacle {
 	{
 		base.OnCollisionEnter (collision);
 		
-		string tag = collision.gameObject.tag;
 		// Plays on every contact, whatever the tag or speed.
 		AudioManager.Instance.PlaySfx (ConstantRes.SOUND_SFX_BALL_X_SWING, 0f);
 

@@ -134,24 +134,24 @@ public class StageManager : MonoBehaviour
 				return true;
 		}
 
-		public void AddBullet(int pType = 0)
+		public void AddBullet(int pType = ConstantRes.BULLET_NORMAL)
 		{
 				GameObject bulletPrefab;
 				switch (pType)
 				{
-				case 0:
+				case ConstantRes.BULLET_NORMAL:
 					bulletPrefab = Resources.Load("Prefabs/Bullet/Bullet1") as GameObject;
 					break;
-				case 1:
+				case ConstantRes.BULLET_EXPLOSIVE:
 					bulletPrefab = Resources.Load("Prefabs/Bullet/Bullet_Explosive") as GameObject;
 					break;
-				case 2:
+				case ConstantRes.BULLET_HEAVY:
 					bulletPrefab = Resources.Load("Prefabs/Bullet/Bullet_Heavy") as GameObject;
 					break;
-				case 3:
+				case ConstantRes.BULLET_SHOTGUN:
 					bulletPrefab = Resources.Load("Prefabs/Bullet/Bullet_Shotgun") as GameObject;
 					break;
-				case 4:
+				case ConstantRes.BULLET_BLISTER:
 					bulletPrefab = Resources.Load("Prefabs/Bullet/Bullet_Blister") as GameObject;
 					break;
 				default:
@@ -396,23 +396,23 @@ public class StageManager : MonoBehaviour
 
 						
 						int curStar = DataManager.Load (ConstantRes.KEY_GAME_TOTALSTAR, 0);
-						int calSTAR = 0;
+						int totalStar = 0;
 						int personalTopLevel = DataManager.Load(ConstantRes.KEY_GAME_UNLOCK, 0);
 						// Sums stars over levels below the unlocked index, counting 1 for any
 						// level with no saved value.
 						for (int i = 0; i < personalTopLevel; i++)
 						{
-							int starKey = DataManager.Load(ConstantRes.KEY_GAME_STAR + "_" + i, 1);
-							calSTAR += starKey;
+							int levelStar = DataManager.Load(ConstantRes.KEY_GAME_STAR + "_" + i, 1);
+							totalStar += levelStar;
 						}
 
-						Debug.Log ("Total star: " + calSTAR);
+						Debug.Log ("Total star: " + totalStar);
 
 						// The leaderboard is only sent a new total when it exceeds the stored one.
-						if (calSTAR > curStar) {
+						if (totalStar > curStar) {
 								Debug.Log ("Total star new record! Send to game center.");
-								DataManager.Save (ConstantRes.KEY_GAME_TOTALSTAR, calSTAR);
-							GameCenterManager.Instance.ReportScore(calSTAR, ConstantRes.LEADERBOARD_ID);
+								DataManager.Save (ConstantRes.KEY_GAME_TOTALSTAR, totalStar);
+							GameCenterManager.Instance.ReportScore(totalStar, ConstantRes.LEADERBOARD_ID);
 						}
 				}
 		}

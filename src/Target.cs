@@ -15,13 +15,13 @@ public class Target : TimedMonoBehaviour {
 	// Use this for initialization
 	private void Start () {
 		_alive = true;
-		_type = 0;
+		_type = ConstantRes.TARGET_NORMAL;
 
 		_renderer = GetComponentInChildren<MeshRenderer>();
 	}
 	
 	// return _type property
-	public int GetType(){
+	public int GetTargetType(){
 		return _type;
 	}
 	
