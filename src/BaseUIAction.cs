@@ -42,7 +42,7 @@ public class BaseUIAction
 		runAction(progress);
 	}
 	
-	public virtual void runAction(float dt)
+	public virtual void runAction(float progress)
 	{
 	}
 	

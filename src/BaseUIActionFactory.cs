@@ -85,7 +85,7 @@ public class BaseUIActionFactory
 	{
 		// Returns 1 at and past the end, because the curve alone only nears 1 (about 0.999 at time
 		// 1).
-		return time >= 1f ? 1f : -Mathf.Pow(2f, -10f * time / 1) + 1f;
+		return time >= 1f ? 1f : -Mathf.Pow(2f, -10f * time) + 1f;
 	}
 	
 	/// <summary>

@@ -7,13 +7,13 @@ public class BaseUIEaseBounceOut : BaseUIEase
 	}
 	
 	/// <summary>
-	/// dt here is progress 0..1, remapped by the bounce curve.
+	/// progress runs 0..1 and is remapped by the bounce curve.
 	/// </summary>
-	public override void runAction(float dt)
+	public override void runAction(float progress)
 	{
 		if (myEaseTarget != null)
 		{
-			myEaseTarget.runAction(BaseUIActionFactory.easeBounceOut(dt));
+			myEaseTarget.runAction(BaseUIActionFactory.easeBounceOut(progress));
 		}
 	}
 }

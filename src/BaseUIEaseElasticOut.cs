@@ -7,13 +7,13 @@ public class BaseUIEaseElasticOut : BaseUIEase
 	}
 	
 	/// <summary>
-	/// dt here is progress 0..1, remapped using the stored period.
+	/// progress runs 0..1 and is remapped using the stored period.
 	/// </summary>
-	public override void runAction(float dt)
+	public override void runAction(float progress)
 	{
 		if (myEaseTarget != null)
 		{
-			myEaseTarget.runAction(BaseUIActionFactory.easeElasticOut(dt, myPeriod));
+			myEaseTarget.runAction(BaseUIActionFactory.easeElasticOut(progress, myPeriod));
 		}
 	}
 }

@@ -7,13 +7,13 @@ public class BaseUIEaseExponentOut : BaseUIEase
 	}
 
    	/// <summary>
-   	/// dt here is progress 0..1, remapped by the exponential curve.
+   	/// progress runs 0..1 and is remapped by the exponential curve.
    	/// </summary>
-   	public override void runAction(float dt)
+   	public override void runAction(float progress)
 	{
 		if (myEaseTarget != null)
 		{
-			myEaseTarget.runAction(BaseUIActionFactory.easeExponentOut(dt));
+			myEaseTarget.runAction(BaseUIActionFactory.easeExponentOut(progress));
 		}
 	}
 }

@@ -25,9 +25,9 @@ public class BaseUIFadeTo : BaseUIAction
 		myDeltaAlpha = myTargetAlpha - myStartAlpha;
 	}
 	
-	public override void runAction(float dt)
+	public override void runAction(float progress)
 	{
-        // dt is progress; eased progress above 1 can push alpha past the target.
-        myTarget.setAlpha(myStartAlpha + (myDeltaAlpha * dt));
+        // Eased progress above 1 can push alpha past the target.
+        myTarget.setAlpha(myStartAlpha + (myDeltaAlpha * progress));
 	}
 }

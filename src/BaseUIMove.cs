@@ -25,9 +25,9 @@ public class BaseUIMove : BaseUIAction
 		myDeltaPos = myTargetPos - myStartPos;
 	}
 	
-	public override void runAction(float dt)
+	public override void runAction(float progress)
 	{
-		// dt is progress, so eased values outside 0..1 overshoot the target.
-		myTarget.setPos(myStartPos + (myDeltaPos * dt));
+		// Eased progress outside 0..1 overshoots the target.
+		myTarget.setPos(myStartPos + (myDeltaPos * progress));
 	}
 }

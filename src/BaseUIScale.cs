@@ -24,10 +24,10 @@ public class BaseUIScale : BaseUIAction
 		myDeltaScale = myTargetScale - myStartScale;
 	}
 	
-	public override void runAction(float dt)
+	public override void runAction(float progress)
 	{
 		// Scale from (1,1) to (2,2) at progress 0.25 gives (1.25,1.25).
-		Vector2 delta = myStartScale + (myDeltaScale * dt);
-		myTarget.setScale(delta);
+		Vector2 scale = myStartScale + (myDeltaScale * progress);
+		myTarget.setScale(scale);
 	}
 }

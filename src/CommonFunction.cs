@@ -204,9 +204,9 @@ public class CommonFunction
         CallMethod("hideWebViewIcon");
     }
     
-    public static void SetWebViewIconGravity(int g)
+    public static void SetWebViewIconGravity(int pGravity)
     {
-        CallMethod("setWebViewGravity", g);
+        CallMethod("setWebViewGravity", pGravity);
     }
     
     /*
@@ -229,9 +229,9 @@ public class CommonFunction
         CallMethod("hideWebViewAds");
     }
     
-    public static void SetWebViewAdsGravity(int g)
+    public static void SetWebViewAdsGravity(int pGravity)
     {
-        CallMethod("setWebViewAdsGravity", g);
+        CallMethod("setWebViewAdsGravity", pGravity);
     }
     
     public static void SetWebViewAdsPosition(float pX, float pY)

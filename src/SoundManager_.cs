@@ -17,14 +17,14 @@ public class SoundManager_ : MonoBehaviour {
 				Debug.Log("Could not locate an LoadingManager object. LoadingManager was Generated Automaticly.");
 				
 				// Get the prefab
-				GameObject bullPrefab = Resources.Load("Prefabs/SoundManager") as GameObject;
+				GameObject prefab = Resources.Load("Prefabs/SoundManager") as GameObject;
 				// Instantiate the prefab
-				GameObject bullObject = Instantiate(bullPrefab) as GameObject;
+				GameObject instance = Instantiate(prefab) as GameObject;
 				// Kept across scene loads, so later lookups find the same object.
-				DontDestroyOnLoad (bullObject);
+				DontDestroyOnLoad (instance);
 				
-				if( bullObject.GetComponent<SoundManager_>() != null ){
-					_instance = bullObject.GetComponent<SoundManager_>();
+				if( instance.GetComponent<SoundManager_>() != null ){
+					_instance = instance.GetComponent<SoundManager_>();
 				}else{
 					Debug.Log("Error to get SoundManager component.");
 				}
