@@ -32,10 +32,10 @@ public class AdLantisManager
 
     public void CreateInterstitial(string pKey)
     {
-        string pId = "YOUR_ADLANTIS_PUBLISHER_ID";
+        string lPublisherId = "YOUR_ADLANTIS_PUBLISHER_ID";
 
         // Initialises with a fixed publisher id and a null second argument.
-        AdLantis.AdSdk.AdlantisInterstitialNative.initWithPublisherId(pId, null);
+        AdLantis.AdSdk.AdlantisInterstitialNative.initWithPublisherId(lPublisherId, null);
     }
 
     public void ShowInterstitial()

@@ -338,8 +338,8 @@ public class AdsManager : MonoBehaviour
 
 	public void ShowAdstirBanner (string pKey, int pId, AdsPosition pPos)
 	{
-		AdstirPlugin lActivity = Camera.main.GetComponent<AdstirPlugin> ();
-		if (!lActivity) {
+		AdstirPlugin lAdstir = Camera.main.GetComponent<AdstirPlugin> ();
+		if (!lAdstir) {
 			Debug.Log ("Error to load AdstirPlugin from Camera.main");
 			return;
 		}
@@ -348,11 +348,11 @@ public class AdsManager : MonoBehaviour
 		int lWidth = 320;
 		int lHeight = 50;
 		if (pPos == AdsPosition.TOP) {
-			lActivity.ShowAd (pKey, pId, lWidth, lHeight, AdstirPlugin.Layout.TOP);
+			lAdstir.ShowAd (pKey, pId, lWidth, lHeight, AdstirPlugin.Layout.TOP);
 		} else if (pPos == AdsPosition.BOTTOM) {
-			lActivity.ShowAd (pKey, pId, lWidth, lHeight, AdstirPlugin.Layout.BOTTOM);
+			lAdstir.ShowAd (pKey, pId, lWidth, lHeight, AdstirPlugin.Layout.BOTTOM);
 		} else {
-			lActivity.ShowAd (pKey, pId, lWidth, lHeight, AdstirPlugin.Layout.RELATIVE);
+			lAdstir.ShowAd (pKey, pId, lWidth, lHeight, AdstirPlugin.Layout.RELATIVE);
 		}
 	}
 
@@ -360,19 +360,19 @@ public class AdsManager : MonoBehaviour
 	{
 		Debug.Log ("Hidehidehide fuuuu");
 
-		AdstirPlugin lActivity = Camera.main.GetComponent<AdstirPlugin> ();
-		if (!lActivity) {
+		AdstirPlugin lAdstir = Camera.main.GetComponent<AdstirPlugin> ();
+		if (!lAdstir) {
 			Debug.Log ("Error to load AdstirPlugin from Camera.main");
 			return;
 		}
 		
-		lActivity.HideAd ();
+		lAdstir.HideAd ();
 	}
 	
 	public void ShowAdstirIAB (string pKey, int pId, AdsPosition pPos)
 	{
-		AdstirPlugin lActivity = Camera.main.GetComponent<AdstirPlugin> ();
-		if (!lActivity) {
+		AdstirPlugin lAdstir = Camera.main.GetComponent<AdstirPlugin> ();
+		if (!lAdstir) {
 			Debug.Log ("Error to load AdstirPlugin from Camera.main");
 			return;
 		}
@@ -381,11 +381,11 @@ public class AdsManager : MonoBehaviour
 		int lWidth = 300;
 		int lHeight = 250;
 		if (pPos == AdsPosition.TOP) {
-			lActivity.ShowAd (pKey, pId, lWidth, lHeight, AdstirPlugin.Layout.TOP);
+			lAdstir.ShowAd (pKey, pId, lWidth, lHeight, AdstirPlugin.Layout.TOP);
 		} else if (pPos == AdsPosition.BOTTOM) {
-			lActivity.ShowAd (pKey, pId, lWidth, lHeight, AdstirPlugin.Layout.BOTTOM);
+			lAdstir.ShowAd (pKey, pId, lWidth, lHeight, AdstirPlugin.Layout.BOTTOM);
 		} else {
-			lActivity.ShowAd (pKey, pId, lWidth, lHeight, AdstirPlugin.Layout.RELATIVE);
+			lAdstir.ShowAd (pKey, pId, lWidth, lHeight, AdstirPlugin.Layout.RELATIVE);
 		}
 	}
 
@@ -768,8 +768,7 @@ public class AdsManager : MonoBehaviour
 		
 		// set last shown time
 		myLastShowDialogAdsTime = DateTime.Now;
-		long temp = myLastShowDialogAdsTime.Ticks;
-		PlayerPrefs.SetString ("KEY_LAST_DIALOG_ADS_TIME", temp.ToString ());
+		PlayerPrefs.SetString ("KEY_LAST_DIALOG_ADS_TIME", myLastShowDialogAdsTime.Ticks.ToString ());
 		
 		return true;
 	}
@@ -878,8 +877,7 @@ public class AdsManager : MonoBehaviour
 		
 		// set last shown time
 		myLastShowHouseAdsTime = DateTime.Now;
-		long temp = myLastShowHouseAdsTime.Ticks;
-		PlayerPrefs.SetString ("KEY_LAST_HOUSE_ADS_TIME", temp.ToString ());
+		PlayerPrefs.SetString ("KEY_LAST_HOUSE_ADS_TIME", myLastShowHouseAdsTime.Ticks.ToString ());
 
 	}
 }

@@ -21,8 +21,8 @@ public class Core : MonoBehaviour
             {
                 Debug.Log("Could not locate an GameCore object. GameCore will generated automaticly.");
 
-                GameObject o = Resources.Load("Prefabs/Core") as GameObject;
-                GameObject go = Instantiate(o) as GameObject;
+                GameObject prefab = Resources.Load("Prefabs/Core") as GameObject;
+                GameObject go = Instantiate(prefab) as GameObject;
 
                 // Only the prefab-created Core is kept across scene loads here.
                 DontDestroyOnLoad(go);

@@ -237,7 +237,7 @@ public class DataEncryptor
     
             // Create a CryptoStream using the memory stream and the 
             // CSP DES key.  
-            CryptoStream encStream =
+            CryptoStream decStream =
                 new CryptoStream(ms, symm.CreateDecryptor(symm.Key, symm.IV),
                                  CryptoStreamMode.Read);
 
@@ -246,10 +246,10 @@ public class DataEncryptor
 
             // Read the decrypted data out of the crypto stream
             // and place it into the temporary buffer.
-            encStream.Read(result, 0, result.Length);
+            decStream.Read(result, 0, result.Length);
 
             // Release all resources.
-            encStream.Close();
+            decStream.Close();
             ms.Close();
 
             return result;

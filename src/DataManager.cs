@@ -39,8 +39,7 @@ public static class DataManager
 
     public static void Save (string pKey, string pString)
     {
-        string value = pString;
-        string encryptValue = _encryptor.EncryptString (value);
+        string encryptValue = _encryptor.EncryptString (pString);
         PlayerPrefs.SetString (pKey, encryptValue);
         PlayerPrefs.Save ();
     }
@@ -51,40 +50,36 @@ public static class DataManager
         // instead.
         if (!PlayerPrefs.HasKey(pKey))
             return pDefault;
-        string getEncryptValue = PlayerPrefs.GetString (pKey);
-        string decryptValue = _encryptor.DecryptString (getEncryptValue);
-        int value = int.Parse (decryptValue);
-        return value;
+        string encryptValue = PlayerPrefs.GetString (pKey);
+        string decryptValue = _encryptor.DecryptString (encryptValue);
+        return int.Parse (decryptValue);
     }
 
     public static float Load (string pKey, float pDefault)
     {
         if (!PlayerPrefs.HasKey(pKey))
             return pDefault;
-        string getEncryptValue = PlayerPrefs.GetString (pKey);
-        string decryptValue = _encryptor.DecryptString (getEncryptValue);
-        float value = float.Parse (decryptValue, CultureInfo.InvariantCulture);
-        return value;
+        string encryptValue = PlayerPrefs.GetString (pKey);
+        string decryptValue = _encryptor.DecryptString (encryptValue);
+        return float.Parse (decryptValue, CultureInfo.InvariantCulture);
     }
 
     public static bool Load (string pKey, bool pDefault)
     {
         if (!PlayerPrefs.HasKey(pKey))
             return pDefault;
-        string getEncryptValue = PlayerPrefs.GetString (pKey);
-        string decryptValue = _encryptor.DecryptString (getEncryptValue);
-        bool value = bool.Parse (decryptValue);
-        return value;
+        string encryptValue = PlayerPrefs.GetString (pKey);
+        string decryptValue = _encryptor.DecryptString (encryptValue);
+        return bool.Parse (decryptValue);
     }
 
     public static string Load (string pKey, string pDefault)
     {
         if (!PlayerPrefs.HasKey(pKey))
             return pDefault;
-        string getEncryptValue = PlayerPrefs.GetString (pKey);
+        string encryptValue = PlayerPrefs.GetString (pKey);
         // Trailing '\0' characters of the saved string are lost on the way back.
-        string decryptValue = _encryptor.DecryptString (getEncryptValue);
-        return decryptValue;
+        return _encryptor.DecryptString (encryptValue);
     }
 
     public static void DeleteKey(string pKey){
