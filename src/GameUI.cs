@@ -113,7 +113,7 @@ public class GameUI : BaseUI
 		canvas.addChild(_progressPercentTexture);
 
 		_progressPercentTexture.SetPosition3D(new Vector3(0,0, -2f));
-		_progressPercentTexture.SetPosition(220-1, 0);
+		_progressPercentTexture.SetPosition(219, 0);
 		_gamePercent.SetPosition3D(new Vector3(0, 0, -1f));
 		// The digit slots sit at x = -219, -73 and 73, 146 apart. The percent sign sits at 219, so
 		// three digits and the sign are evenly spaced.
@@ -124,15 +124,15 @@ public class GameUI : BaseUI
 		canvas.SetTouch(false);
 
 		//ここを足していただくとヒント解答ゲームになります
-		BaseUITexture texBoss = BaseUIFactory.AddTexture("Hint/obj_hint", 1);
-		texBoss.SetAnchorPoint(0.5f, 1.0f);
+		BaseUITexture texHintPicture = BaseUIFactory.AddTexture("Hint/obj_hint", 1);
+		texHintPicture.SetAnchorPoint(0.5f, 1.0f);
 		// The hint picture is only attached in hint mode, but it is still created and positioned
 		// in every mode.
 		if (ConstantRes.HINT_MODE) {
-			canvas.addChild(texBoss);
+			canvas.addChild(texHintPicture);
 		}
-		texBoss.SetPosition3D(new Vector3(0,0, -2.0f));
-		texBoss.SetPosition(0, (BaseUIFactory.HEIGHT/2)-110);
+		texHintPicture.SetPosition3D(new Vector3(0,0, -2.0f));
+		texHintPicture.SetPosition(0, (BaseUIFactory.HEIGHT/2)-110);
 
 		_gameLayer = BaseUIFactory.AddNode(0);
 		_gameLayer.SetAlignPoint(0.5f, 1.0f);
@@ -227,27 +227,27 @@ public class GameUI : BaseUI
 		// are placed relative to it.
 		float centerY = (BaseUIFactory.HEIGHT-texFrame.GetContentSize().height)/2 +50;
 
-		BaseUIButton btnOpen = BaseUIFactory.AddButton("Game/btn_close_off", "Game/btn_close_on", 2, this, "PauseBtnCallback");
-		btnOpen.SetAnchorPoint(0.0f, 1.0f);
-		btnOpen.SetPosition(-320, BaseUIFactory.HEIGHT);
-		_pauseLayer.addChild(btnOpen);
+		BaseUIButton btnClose = BaseUIFactory.AddButton("Game/btn_close_off", "Game/btn_close_on", 2, this, "PauseBtnCallback");
+		btnClose.SetAnchorPoint(0.0f, 1.0f);
+		btnClose.SetPosition(-320, BaseUIFactory.HEIGHT);
+		_pauseLayer.addChild(btnClose);
 
 		//ポーズタイトル
-		BaseUITexture btnPause = BaseUIFactory.AddTexture("Game/tx_pause", 1);
-		btnPause.SetPosition(0, centerY+165);
-		_pauseLayer.addChild(btnPause);
+		BaseUITexture texPause = BaseUIFactory.AddTexture("Game/tx_pause", 1);
+		texPause.SetPosition(0, centerY+165);
+		_pauseLayer.addChild(texPause);
 
-		BaseUIButton btnClear_01 = BaseUIFactory.AddButton("Result/btn_icon_result_retry_off", "Result/btn_icon_result_retry_on", 1, this, "RetryBtnCallback");
-		btnClear_01.SetPosition(0, centerY+60);
-		_pauseLayer.addChild(btnClear_01);
+		BaseUIButton btnRetry = BaseUIFactory.AddButton("Result/btn_icon_result_retry_off", "Result/btn_icon_result_retry_on", 1, this, "RetryBtnCallback");
+		btnRetry.SetPosition(0, centerY+60);
+		_pauseLayer.addChild(btnRetry);
 
-		BaseUIButton btnClear_02 = BaseUIFactory.AddButton("Result/btn_icon_result_home_off", "Result/btn_icon_result_home_on", 1, this, "HomeBtnCallback");
-		btnClear_02.SetPosition(-80,centerY-65);
-		_pauseLayer.addChild(btnClear_02);
+		BaseUIButton btnHome = BaseUIFactory.AddButton("Result/btn_icon_result_home_off", "Result/btn_icon_result_home_on", 1, this, "HomeBtnCallback");
+		btnHome.SetPosition(-80,centerY-65);
+		_pauseLayer.addChild(btnHome);
 
-		BaseUIButton btnClear_03 = BaseUIFactory.AddButton("Result/btn_icon_result_stagelist_off", "Result/btn_icon_result_stagelist_on", 1, this, "StageBtnCallback");
-		btnClear_03.SetPosition(80,centerY-65);
-		_pauseLayer.addChild(btnClear_03);
+		BaseUIButton btnStage = BaseUIFactory.AddButton("Result/btn_icon_result_stagelist_off", "Result/btn_icon_result_stagelist_on", 1, this, "StageBtnCallback");
+		btnStage.SetPosition(80,centerY-65);
+		_pauseLayer.addChild(btnStage);
 
 		_pauseLayer.SetVisible(false);
 		_rootUI.addChild(_pauseLayer);
@@ -267,39 +267,39 @@ public class GameUI : BaseUI
 		cl_texBG.SetBlockTouch(true);
 		_winLayer.addChild(cl_texBG);
 
-		BaseUIButton clear_02 = BaseUIFactory.AddButton("Result/btn_icon_result_home_off", "Result/btn_icon_result_home_on", 2, this, "HomeBtnCallback");
-		_winLayer.addChild(clear_02);
+		BaseUIButton btnHome = BaseUIFactory.AddButton("Result/btn_icon_result_home_off", "Result/btn_icon_result_home_on", 2, this, "HomeBtnCallback");
+		_winLayer.addChild(btnHome);
 
-		BaseUIButton clear_01 = BaseUIFactory.AddButton("Result/btn_icon_result_retry_off", "Result/btn_icon_result_retry_on", 2, this, "RetryBtnCallback");
-		_winLayer.addChild(clear_01);
+		BaseUIButton btnRetry = BaseUIFactory.AddButton("Result/btn_icon_result_retry_off", "Result/btn_icon_result_retry_on", 2, this, "RetryBtnCallback");
+		_winLayer.addChild(btnRetry);
 
-		BaseUIButton clear_03 = BaseUIFactory.AddButton("Result/btn_icon_result_stagelist_off", "Result/btn_icon_result_stagelist_on", 2, this, "StageBtnCallback");
-		_winLayer.addChild(clear_03);
+		BaseUIButton btnStage = BaseUIFactory.AddButton("Result/btn_icon_result_stagelist_off", "Result/btn_icon_result_stagelist_on", 2, this, "StageBtnCallback");
+		_winLayer.addChild(btnStage);
 
-		BaseUIButton clear_04 = BaseUIFactory.AddButton("Result/btn_tx_nextstage_off", "Result/btn_tx_nextstage_on", 2, this, "NextBtnCallback");
+		BaseUIButton btnNext = BaseUIFactory.AddButton("Result/btn_tx_nextstage_off", "Result/btn_tx_nextstage_on", 2, this, "NextBtnCallback");
 		// The next-stage button is added only below stage 50. It still stays in _resultMenuList,
 		// so enabling and disabling also reach it when it is not shown.
-		if (Core.Instance.GetGameLevel()+1 < 50) {
-			_winLayer.addChild(clear_04);
+		if (Core.Instance.GetGameLevel()+1 < ConstantRes.GAME_MAX_LEVEL) {
+			_winLayer.addChild(btnNext);
 		}
 
-		BaseUIButton clear_05 = BaseUIFactory.AddButton("Result/btn_twitter", "Result/btn_twitter", 2, this, "ShareBtnCallback");
-		_winLayer.addChild(clear_05);
+		BaseUIButton btnShare = BaseUIFactory.AddButton("Result/btn_twitter", "Result/btn_twitter", 2, this, "ShareBtnCallback");
+		_winLayer.addChild(btnShare);
 
 		//ボタン配置を変えてみました
-		clear_02.SetPosition(0, 565);
-		clear_01.SetPosition(-190, 565);
-		clear_03.SetPosition(190, 565);
-		clear_04.SetPosition(-40, 770);
+		btnHome.SetPosition(0, 565);
+		btnRetry.SetPosition(-190, 565);
+		btnStage.SetPosition(190, 565);
+		btnNext.SetPosition(-40, 770);
 
 		//ツイートボタン
-		clear_05.SetPosition(125, 770);
+		btnShare.SetPosition(125, 770);
 
-		_resultMenuList.Add(clear_02);
-		_resultMenuList.Add(clear_01);
-		_resultMenuList.Add(clear_03);
-		_resultMenuList.Add(clear_04);
-		_resultMenuList.Add(clear_05);
+		_resultMenuList.Add(btnHome);
+		_resultMenuList.Add(btnRetry);
+		_resultMenuList.Add(btnStage);
+		_resultMenuList.Add(btnNext);
+		_resultMenuList.Add(btnShare);
 
 		// allocate star indicator layer
 		for(int i=0; i<3; ++i) {
@@ -326,22 +326,22 @@ public class GameUI : BaseUI
 		_loseLayer.addChild(texBG);
 
 		// menu buttons
-		BaseUIButton lose_02 = BaseUIFactory.AddButton("Result/btn_icon_result_home_off", "Result/btn_icon_result_home_on", 2, this, "HomeBtnCallback");
-		_loseLayer.addChild(lose_02);
+		BaseUIButton btnHome = BaseUIFactory.AddButton("Result/btn_icon_result_home_off", "Result/btn_icon_result_home_on", 2, this, "HomeBtnCallback");
+		_loseLayer.addChild(btnHome);
 
-		BaseUIButton lose_03 = BaseUIFactory.AddButton("Result/btn_icon_result_moreapps_off", "Result/btn_icon_result_moreapps_on", 2, this, "MoreappBtnCallback");
-		_loseLayer.addChild(lose_03);
+		BaseUIButton btnMoreapp = BaseUIFactory.AddButton("Result/btn_icon_result_moreapps_off", "Result/btn_icon_result_moreapps_on", 2, this, "MoreappBtnCallback");
+		_loseLayer.addChild(btnMoreapp);
 
-		BaseUIButton lose_04 = BaseUIFactory.AddButton("Result/btn_icon_result_stagelist_off", "Result/btn_icon_result_stagelist_on", 2, this, "StageBtnCallback");
-		_loseLayer.addChild(lose_04);
+		BaseUIButton btnStage = BaseUIFactory.AddButton("Result/btn_icon_result_stagelist_off", "Result/btn_icon_result_stagelist_on", 2, this, "StageBtnCallback");
+		_loseLayer.addChild(btnStage);
 
-		BaseUIButton lose_01 = BaseUIFactory.AddButton("Result/btn_tx_retry_off", "Result/btn_tx_retry_on", 2, this, "RetryBtnCallback");
-		_loseLayer.addChild(lose_01);
+		BaseUIButton btnRetry = BaseUIFactory.AddButton("Result/btn_tx_retry_off", "Result/btn_tx_retry_on", 2, this, "RetryBtnCallback");
+		_loseLayer.addChild(btnRetry);
 
-		lose_02.SetPosition(0, 565);
-		lose_03.SetPosition(-190, 565);
-		lose_04.SetPosition(190, 565);
-		lose_01.SetPosition(0, 770);
+		btnHome.SetPosition(0, 565);
+		btnMoreapp.SetPosition(-190, 565);
+		btnStage.SetPosition(190, 565);
+		btnRetry.SetPosition(0, 770);
 
 		// star indicator
 		for(int i=0; i<3; ++i) {
@@ -388,12 +388,12 @@ public class GameUI : BaseUI
 		AddMoreScoreLayer(_winLayer, pTotalScore, pLevelScore, pTimeScore, pBallScore);
 
 		//-- Clear Text
-		BaseUITexture html_text = BaseUIFactory.AddTexture("none", 2);
-		html_text.SetPosition(0, 1045);
-		string[] html_anim_name = {"tx_clear_01", "tx_clear_02"};
-		html_text.SetAnimation("GUI/Sprites/Result/", html_anim_name, 0.1f);
-		html_text.PlayAnimation(1, 0.0f);
-		_winLayer.addChild(html_text);
+		BaseUITexture titleTexture = BaseUIFactory.AddTexture("none", 2);
+		titleTexture.SetPosition(0, 1045);
+		string[] titleName = {"tx_clear_01", "tx_clear_02"};
+		titleTexture.SetAnimation("GUI/Sprites/Result/", titleName, 0.1f);
+		titleTexture.PlayAnimation(1, 0.0f);
+		_winLayer.addChild(titleTexture);
 		//-- stars
 		for(int i=0; i<pStar; ++i) {
 			BaseUITexture star_on = BaseUIFactory.AddTexture("none", 2);
@@ -418,12 +418,12 @@ public class GameUI : BaseUI
 		AddMoreScoreLayer(_loseLayer, pTotalScore, pLevelScore, pTimeScore, pBallScore);
 
 		//-- Clear Text
-		BaseUITexture html_text = BaseUIFactory.AddTexture("none", 2);
-		html_text.SetPosition(0, 1045);
-		string[] html_anim_name = {"tx_failed_01", "tx_failed_02", "tx_failed_03"};
-		html_text.SetAnimation("GUI/Sprites/Result/", html_anim_name, 0.1f);
-		html_text.PlayAnimation(1, 0.0f);
-		_loseLayer.addChild(html_text);
+		BaseUITexture titleTexture = BaseUIFactory.AddTexture("none", 2);
+		titleTexture.SetPosition(0, 1045);
+		string[] titleName = {"tx_failed_01", "tx_failed_02", "tx_failed_03"};
+		titleTexture.SetAnimation("GUI/Sprites/Result/", titleName, 0.1f);
+		titleTexture.PlayAnimation(1, 0.0f);
+		_loseLayer.addChild(titleTexture);
 
 	}
 	
@@ -621,17 +621,17 @@ public class GameUI : BaseUI
 
 		float centerY = ((BaseUIFactory.HEIGHT-texFrame.GetContentSize().height)/2) + 50;
 
-		BaseUITexture btnTitlePause = BaseUIFactory.AddTexture("Store/tx_store", 1);
-		btnTitlePause.SetPosition(0, centerY + 165);
-		_storeLayer.addChild(btnTitlePause);
+		BaseUITexture texStore = BaseUIFactory.AddTexture("Store/tx_store", 1);
+		texStore.SetPosition(0, centerY + 165);
+		_storeLayer.addChild(texStore);
 
 		BaseUIButton btnNormalItem = BaseUIFactory.AddButton("Store/sample_item_01", "Store/sample_item_01", 1, this, "StoreNormalCallback");
 		btnNormalItem.SetPosition(0, centerY);
 		_storeLayer.addChild(btnNormalItem);
 
-		BaseUITexture btnText01 = BaseUIFactory.AddTexture("Store/tx_buy_item", 1);
-		btnText01.SetPosition(0, centerY-160);
-		_storeLayer.addChild(btnText01);
+		BaseUITexture texBuyItem = BaseUIFactory.AddTexture("Store/tx_buy_item", 1);
+		texBuyItem.SetPosition(0, centerY-160);
+		_storeLayer.addChild(texBuyItem);
 
 		_storeLayer.SetVisible(false);
 		_rootUI.addChild(_storeLayer);
@@ -708,9 +708,7 @@ public class GameUI : BaseUI
 			return false;
 		} 
 
-		bool result = DataManager.Load (ConstantRes.KEY_TUTORIAL + "_" + Core.Instance.GetGameLevel (), true);
-
-		return result;
+		return DataManager.Load (ConstantRes.KEY_TUTORIAL + "_" + Core.Instance.GetGameLevel (), true);
 	}
 
 	void CreateTutorialLayer()
