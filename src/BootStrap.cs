@@ -10,7 +10,7 @@ public class BootStrap : MonoBehaviour
         Screen.fullScreen = true;
 
         // create ui canvas
-        BaseUICanvas uiCanvas = BaseUIFactory.AddCanvas();
+        BaseUIFactory.AddCanvas();
 
         // create core
         Core.Instance.Init();

@@ -23,11 +23,11 @@ public class LoadingManager : MonoBehaviour {
             }
             if (_instance == null) {
                 Debug.Log("Could not locate an LoadingManager object. LoadingManager will generated automaticly.");
-                GameObject obj = Resources.Load("Prefabs/LoadingManager") as GameObject;
-                GameObject objInstance = Instantiate(obj) as GameObject;
-                DontDestroyOnLoad(objInstance);
-                if (objInstance.GetComponent<LoadingManager>() != null) {
-                    _instance = objInstance.GetComponent<LoadingManager>();
+                GameObject prefab = Resources.Load("Prefabs/LoadingManager") as GameObject;
+                GameObject instance = Instantiate(prefab) as GameObject;
+                DontDestroyOnLoad(instance);
+                if (instance.GetComponent<LoadingManager>() != null) {
+                    _instance = instance.GetComponent<LoadingManager>();
                 }
                 else {
                     Debug.Log("Error to get LoadingManager component.");

@@ -35,11 +35,11 @@ public class StageUI : BaseUI
         BaseUINode nodeHeader = BaseUIFactory.AddNode(2);
         nodeHeader.SetAlignPoint(0.5f, 1);
 
-        BaseUITexture wallpaper = BaseUIFactory.AddTexture("Stage/obj_header_stagelist", 1);
-        wallpaper.SetAnchorPoint(0.5F, 1);
-        wallpaper.SetPosition(0, 0);
+        BaseUITexture headerTexture = BaseUIFactory.AddTexture("Stage/obj_header_stagelist", 1);
+        headerTexture.SetAnchorPoint(0.5F, 1);
+        headerTexture.SetPosition(0, 0);
 
-        nodeHeader.addChild(wallpaper);
+        nodeHeader.addChild(headerTexture);
 
         BaseUIButton btnHome = BaseUIFactory.AddButton("Stage/btn_home_off", "Stage/btn_home_on", 10, this, "HomeBtnCallback");
         btnHome.SetAnchorPoint(0, 1);
@@ -51,14 +51,14 @@ public class StageUI : BaseUI
         // The arrows are placed at the scroll view's vertical centre, measured from the
         // top-aligned header. For example, with a height of 1136 and a header of 200, the centre
         // is (936)/2 + 50 = 518, and the arrow y is 518 − 1136 = −618.
-        _leftBtn.SetPosition(-260, (BaseUIFactory.HEIGHT - wallpaper.GetContentSize().height)/2 + BANNER_HEIGHT/2 - BaseUIFactory.HEIGHT);
+        _leftBtn.SetPosition(-260, (BaseUIFactory.HEIGHT - headerTexture.GetContentSize().height)/2 + BANNER_HEIGHT/2 - BaseUIFactory.HEIGHT);
         // Paging starts on page 0, so there is nothing to the left at first.
         _leftBtn.SetVisible(false);
         nodeHeader.addChild(_leftBtn);
         
         _rightBtn = BaseUIFactory.AddButton("Stage/obj_yajirusi", "Stage/obj_yajirusi", 10, this, "RightBtnCallback");
         _rightBtn.SetAlignPoint(0.5F, 0);
-        _rightBtn.SetPosition(260, (BaseUIFactory.HEIGHT - wallpaper.GetContentSize().height)/2 + BANNER_HEIGHT/2 - BaseUIFactory.HEIGHT);
+        _rightBtn.SetPosition(260, (BaseUIFactory.HEIGHT - headerTexture.GetContentSize().height)/2 + BANNER_HEIGHT/2 - BaseUIFactory.HEIGHT);
         nodeHeader.addChild(_rightBtn);
 
         BaseUINode nodeBg = BaseUIFactory.AddNode(0);
@@ -68,9 +68,9 @@ public class StageUI : BaseUI
         bg.SetScale(BaseUIFactory.HEIGHT/ConstantRes.SYS_TEXTURE_BASE_HEIGHT, BaseUIFactory.HEIGHT/ConstantRes.SYS_TEXTURE_BASE_HEIGHT);
         nodeBg.addChild(bg);
         
-        int totalLevel = 50;
-        int columns = 5;
-        int rows = 3;
+        int totalLevel = ConstantRes.GAME_MAX_LEVEL;
+        int rows = 5;
+        int columns = 3;
 
         // 50 stages at 15 per page gives ceil(3.33) = 4 pages, and the last page holds 5 stages.
         _totalPage = (int) Mathf.Ceil((float)totalLevel/(columns*rows));
@@ -84,9 +84,9 @@ public class StageUI : BaseUI
         _scrollView = BaseUIFactory.AddScrollView(1);
         // The visible area is the screen minus the header and the banner. The container is one
         // view width per page, which snap paging relies on.
-        _scrollView.SetViewSize(BaseUIFactory.WIDTH, BaseUIFactory.HEIGHT - wallpaper.GetContentSize().height - BANNER_HEIGHT);
+        _scrollView.SetViewSize(BaseUIFactory.WIDTH, BaseUIFactory.HEIGHT - headerTexture.GetContentSize().height - BANNER_HEIGHT);
         _scrollView.SetAnchorPoint(0.5F, 0.5F);
-        _scrollView.SetPosition(0, (BaseUIFactory.HEIGHT - wallpaper.GetContentSize().height)/2 + BANNER_HEIGHT/2);
+        _scrollView.SetPosition(0, (BaseUIFactory.HEIGHT - headerTexture.GetContentSize().height)/2 + BANNER_HEIGHT/2);
         _scrollView.SetContainerSize(_scrollView.GetContentSize().width*_totalPage, _scrollView.GetContentSize().height);
         _scrollView.SetSnapPage(true, _totalPage, BaseUIScrollView.SnapDirection.Horizontal);
         _scrollView.SetSnapPageCallback(this, "ScrollViewDidPage");
@@ -95,22 +95,21 @@ public class StageUI : BaseUI
         float offsetY = 145;
         // Three buttons per line sit at centre − 145, centre and centre + 145. Five lines step
         // down from centre + 290 to centre − 290.
-        float starX = _scrollView.GetContentSize().width/2 - offsetX;
-        float starY = _scrollView.GetContentSize().height/2 + offsetY*2;
+        float startX = _scrollView.GetContentSize().width/2 - offsetX;
+        float startY = _scrollView.GetContentSize().height/2 + offsetY*2;
 
         for (int page = 0; page < _totalPage; ++ page)
         {
-            for (int column = 0; column < columns; ++ column)
+            for (int row = 0; row < rows; ++ row)
             {
-                for (int row = 0; row < rows; ++ row)
+                for (int column = 0; column < columns; ++ column)
                 {
-                    // Here "row" moves along x and "column" moves down, so the stages on a page
-                    // run three across and then down a line. For example, page 1, column 2, row 1
-                    // gives 15 + 6 + 1 = 22.
-                    int level = (columns*rows)*page + column * rows + row;
+                    // The stages on a page run three across and then down a row. For example,
+                    // page 1, row 2, column 1 gives 15 + 6 + 1 = 22.
+                    int level = (columns*rows)*page + row * columns + column;
                     if (level >= totalLevel)
                     {
-                        // This only exits the inner loop. Later columns on the last page reach
+                        // This only exits the inner loop. Later rows on the last page reach
                         // this break again, because their levels are past the total as well.
                         break;
                     }
@@ -139,7 +138,7 @@ public class StageUI : BaseUI
                         }
                         
                         btnStage.SetAlignPoint(0, 0);
-                        btnStage.SetPosition(starX+offsetX*row+page*_scrollView.GetContentSize().width, starY-offsetY*column);
+                        btnStage.SetPosition(startX+offsetX*column+page*_scrollView.GetContentSize().width, startY-offsetY*row);
                         // The label is the 1-based stage number. StageBtnCallback parses it back,
                         // so it must remain a plain integer.
                         btnStage.SetLabel((level + 1).ToString(), Resources.Load<Font>("GUI/Fonts/Arial"), 2);
@@ -155,7 +154,7 @@ public class StageUI : BaseUI
                     {
                         BaseUITexture imgLock = BaseUIFactory.AddTexture("Stage/obj_lock", 1);
                         imgLock.SetAlignPoint(0, 0);
-                        imgLock.SetPosition(starX+offsetX*row+page*_scrollView.GetContentSize().width, starY-offsetY*column);
+                        imgLock.SetPosition(startX+offsetX*column+page*_scrollView.GetContentSize().width, startY-offsetY*row);
                         
                         _scrollView.addChild(imgLock);
                     }

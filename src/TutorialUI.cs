@@ -293,7 +293,7 @@ public class TutorialUI : BaseUI
     var nextBtn = BaseUIFactory.AddButton("Result/btn_tx_nextstage_off", "Result/btn_tx_nextstage_on", 2, this, "NextBtnCallback");
     // The next-stage button is only attached while the next level number is below 50. It is still
     // positioned below, but stays out of the layer otherwise.
-    if (Core.Instance.GetGameLevel() + 1 < 50)
+    if (Core.Instance.GetGameLevel() + 1 < ConstantRes.GAME_MAX_LEVEL)
       _winLayer.addChild(nextBtn);
 
     var shareBtn = BaseUIFactory.AddButton("Result/btn_twitter", "Result/btn_twitter", 2, this, "ShareBtnCallback");
@@ -446,13 +446,13 @@ public class TutorialUI : BaseUI
     var moreScoreBtn = BaseUIFactory.AddButton("Result/btn_score_off", "Result/btn_score_on", 3, this, "MoreScoreBtnCallback");
     moreScoreBtn.SetAnchorPoint(1f, 0.5f);
     moreScoreBtn.SetLabel("Total Score " + pTotalScore, Resources.Load<Font>("GUI/Fonts/Arial"), 2, FontStyle.Normal, 28, 1, false);
-    var moreScoreLable = moreScoreBtn.GetLabel();
-    moreScoreLable.SetAnchorPoint(1, 0.5f);
-    moreScoreLable.SetTextFieldSizeFitter(UnityEngine.UI.ContentSizeFitter.FitMode.PreferredSize, UnityEngine.UI.ContentSizeFitter.FitMode.PreferredSize);
-    moreScoreLable.SetPosition(-30, 0);
-    moreScoreLable.SetFontSize(24);
-    moreScoreLable.SetTextColor(Color.white);
-    moreScoreLable.SetTextAlignment(TextAnchor.MiddleRight);
+    var moreScoreLabel = moreScoreBtn.GetLabel();
+    moreScoreLabel.SetAnchorPoint(1, 0.5f);
+    moreScoreLabel.SetTextFieldSizeFitter(UnityEngine.UI.ContentSizeFitter.FitMode.PreferredSize, UnityEngine.UI.ContentSizeFitter.FitMode.PreferredSize);
+    moreScoreLabel.SetPosition(-30, 0);
+    moreScoreLabel.SetFontSize(24);
+    moreScoreLabel.SetTextColor(Color.white);
+    moreScoreLabel.SetTextAlignment(TextAnchor.MiddleRight);
     pLayer.addChild(moreScoreBtn);
 
     // _moreScoreLayer is replaced on every call. MoreScoreBtnCallback toggles only the panel
@@ -783,7 +783,6 @@ public class TutorialUI : BaseUI
     _tapSprite.SetAnimation("GUI/Sprites/Tutorial/", tapName, 0.1f);
     _tapSprite.PlayAnimation(-1, 0);
     _hintLayer.addChild(_tapSprite);
-    float bgPositionY = (BaseUIFactory.HEIGHT - hintTexture.GetContentSize().height) / 2 + 50;
 
     _hintLayer.SetVisible(false);
     _rootUI.addChild(_hintLayer);
